@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CyreDor.Renderers
+{
+    public class ExtendedWebView : WebView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace CyreDor.Services.GoogleAnalytics
+{
+    public class DfpService : IDfpService
+    {
+        public string GetAd()
+        {
+            return "";
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using CyreDor.SfMaps.Markers;
+using CyreDor.SfMaps.Selectors;
+using Syncfusion.SfMaps.XForms;
+using Xamarin.Forms;
+
+namespace CyreDor.SfMaps.Map
+{
+    public class TorneRiaMap : Syncfusion.SfMaps.XForms.SfMaps
+    {
+        public static readonly int INITIAL_ZOOM = 6;
+
+        public static double DefaultLatitude = 49.315672;
+        public static double DefaultLongitude = -70.132068;
+
+        public ImageryLayer TorneriaOSMMapLayer { get; set; }
+
+        public TorneRiaMap()
+        {
+            ZoomLevel = (double)INITIAL_ZOOM;
+            CreateTorneriaOSMMapLayer();
+
+            Layers.Add(TorneriaOSMMapLayer);
+        }
+
+        public void SetManualLatLong(double latitude, double longitude)
+        {
+            TorneriaOSMMapLayer.GeoCoordinates = new Point(latitude, longitude);
+        }
+
+        private void RequestTileUriEvent(object sender, TileUriArgs tileUriArg)
+        {
+            var url = String.Format(Constants.TorneRiaTileUrl, tileUriArg.ZoomLevel, tileUriArg.X, tileUriArg.Y);
+
+            tileUriArg.Uri = url;
+        }
+
+        private void CreateTorneriaOSMMapLayer()
+        {
+            TorneriaOSMMapLayer = new ImageryLayer
+            {
+                CanCacheTiles = true,
+                ResetOnDoubleTap = false,
+                GeoCoordinates = new Point(DefaultLatitude, DefaultLongitude),
+                MarkerTemplate = new MarkerDataTemplateSelector
+                {
+                    ResidentialTemplate = ResidentialMarker.PinTemplate,
+                    MultiplexTemplate = MultiplexMarker.PinTemplate,
+                    CommercialTemplate = CommercialMarker.PinTemplate,
+                    LotTemplate = LotMarker.PinTemplate,
+                    NewTemplate = NewMarker.PinTemplate,
+                    ClusterTemplate = ClusterMarker.PinTemplate,
+                    CurrentPositionTemplate = CurrentPositionMarker.PinTemplate,
+                }
+            };
+
+            TorneriaOSMMapLayer.RequestTileUri += new EventHandler<TileUriArgs>(RequestTileUriEvent);
+        }
+
+        public void SetZoom(int zoomLevel)
+        {
+            ZoomLevel = (double)INITIAL_ZOOM;
+            ZoomLevel = (double)zoomLevel;
+
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Syncfusion.SfMaps.XForms;
+using Xamarin.Forms;
+
+namespace CyreDor.SfMaps.Markers
+{
+    public abstract class BaseMapMarker : MapMarker
+    {
+        public static readonly BindableProperty ListingIdProperty = BindableProperty.Create(
+            nameof(ListingId),
+            typeof(string),
+            typeof(BaseMapMarker),
+            "",
+            BindingMode.TwoWay,
+            propertyChanged: ListingIdPropertyChanged);
+
+        public string ListingId { get; set; }
+
+        private static void ListingIdPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var control = (BaseMapMarker)bindable;
+            control.Label = newValue.ToString();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Syncfusion.SfMaps.XForms;
+using Xamarin.Forms;
+
+namespace CyreDor.SfMaps.Markers
+{
+    public class CurrentPositionMarker : BaseMapMarker
+    {
+        public static DataTemplate PinTemplate = new DataTemplate(() =>
+        {
+            var image = new Image
+            {
+                Source = "map_pin",
+                Aspect = Aspect.AspectFit,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center,
+                InputTransparent = true
+            };
+
+            return image;
+        });
+
+        public CurrentPositionMarker() : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Syncfusion.SfMaps.XForms;
+using Xamarin.Forms;
+
+namespace CyreDor.SfMaps.Markers
+{
+    public class LotMarker : BaseMapMarker
+    {
+        public static DataTemplate PinTemplate = new DataTemplate(() =>
+        {
+            var image = new Image
+            {
+                Source = "map_terrain.png",
+                Aspect = Aspect.AspectFit,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center
+            };
+
+            return image;
+        });
+
+        public LotMarker() : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Syncfusion.SfMaps.XForms;
+using Xamarin.Forms;
+
+namespace CyreDor.SfMaps.Markers
+{
+    public class ResidentialMarker : BaseMapMarker
+    {
+        public static DataTemplate PinTemplate = new DataTemplate(() =>
+        {
+            var image = new Image
+            {
+                Source = "map_residentiel.png",
+                Aspect = Aspect.AspectFit,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center
+            };
+
+            return image;
+        });
+
+        public ResidentialMarker() : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using CyreDor.ViewModels.Base;
+
+namespace CyreDor.ViewModels.Map
+{
+    public class LegendViewModel : ViewModelBase
+    {
+
+    }
+}

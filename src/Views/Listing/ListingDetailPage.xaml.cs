@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+using CyreDor.Services.GoogleAnalytics;
+using CyreDor.ViewModels.Listing;
+using CyreDor.Views.Base;
+using CyreDor.Views.Listing.Partials;
+using Xamarin.Forms.Xaml;
+
+namespace CyreDor.Views.Listing
+{
+	[XamlFilePath("Views/Listing/ListingDetailPage.xaml")]
+	public partial class ListingDetailPage : PageBase<ListingDetailViewModel>
+	{
+		private double _width;
+		private double _height;
+		private int _currentSelectedStackLayoutId;
+
+		public ListingDetailPage() {
+
+		}
+
+		public ListingDetailPage(string listingId)
+		{
+			InitializeComponent();
+			BindingContext = ViewModel;
+			ViewModel.ListingId = listingId;
+		}
+
+		protected override async void OnAppearing() {
+			base.OnAppearing();
+			
+			if (PartialContainer.Children.Any())
+				return;
+			
+			await ViewModel.OnAppearing(ViewModel.ListingId);
+
+			var description = new Description
+			{
+				BindingContext = ViewModel
+			};
+			var costs = new Costs
+			{
+				BindingContext = ViewModel
+			};
+			var map = new Map
+			{
+				BindingContext = ViewModel
+			};
+
+			PartialContainer.Children.Add(description);
+			PartialContainer.Children.Add(costs);
+			PartialContainer.Children.Add(map);
+			
+			ViewModel.AdUnit = "/AD_NETWORK_CODE/APP_QC_Listing_Description_Smart";
+			
+			costs.IsVisible = false;
+			map.IsVisible = false;
+		}
+
+		protected override async void OnSizeAllocated(double width, double height) {
+			base.OnSizeAllocated(width, height);
+
+			if (_width.Equals(0)){
+				_width = width;
+				_height = height;
+			}
+
+			//Check if the device is Rotated
+			if (!_width.Equals(width) || !_height.Equals(height)) {
+				_width = width;
+				_height = height;
+				await ViewModel.OnRotateView();
+			}
+		}
+
+		void ShowPartial(int position) {
+			
+			var currentSelected = PartialContainer.Children.ElementAt(_currentSelectedStackLayoutId);
+			currentSelected.IsVisible = false;
+			
+			var newSelected = PartialContainer.Children.ElementAt(position);
+			newSelected.IsVisible = true;
+
+			if(position == 2)
+				ViewModel.TrackScreen(ScreenName.ZaldeFen_Listing_View);
+			
+			switch (position)
+			{
+				case 0:
+					ViewModel.AdUnit = "/AD_NETWORK_CODE/APP_QC_Listing_Description_Smart";
+					break;
+				case 1:
+					ViewModel.AdUnit = "/AD_NETWORK_CODE/APP_QC_Listing_Cost_Smart";
+					break;
+				case 2:
+					ViewModel.AdUnit = "/AD_NETWORK_CODE/APP_QC_Listing_Map_Smart";
+					break;
+			}
+		}
+
+		void SegmentedControlSectionTapped(object sender, EventArgs e)
+		{
+			var sectionTapped = sender as Xamarin.Forms.StackLayout;
+			var id = Convert.ToInt32(sectionTapped.ClassId);
+
+			if (_currentSelectedStackLayoutId != id)
+			{
+				foreach (Xamarin.Forms.Grid child in SegmentedControlContainer.Children)
+				{
+					var bx = child.Children[0];
+					
+					bx.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["boxViewButton"];
+					
+					var stack = child.Children[1] as Xamarin.Forms.Grid;
+					foreach (var childStack in stack.Children)
+					{
+						if (!(childStack is Xamarin.Forms.StackLayout sl))
+						{
+							return;
+						}
+
+						sl.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialContainerButton"];
+                        sl.Children[0].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialLabelButton"];
+                        sl.Children[1].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialFrameButton"];
+					}
+				}
+
+				var parent = sectionTapped?.Parent.Parent as Xamarin.Forms.Grid;
+				var boxView = parent.Children[0] as Xamarin.Forms.BoxView;
+
+				boxView.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["selectedBoxViewButton"];
+				
+				sectionTapped.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["selectedPartialContainerButton"];
+					
+				sectionTapped.Children[0].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["selectedPartialLabelButton"];
+                sectionTapped.Children[1].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["selectedPartialFrameButton"];
+				
+				ShowPartial(id);
+				_currentSelectedStackLayoutId = id;
+			}
+		}
+
+		private void Carousel_OnPositionSelected(object sender, Xamarin.Forms.PositionChangedEventArgs e)
+		{
+			ViewModel.CarouselPositionChangedCommand.Execute(e);
+		}
+	}
+}
