@@ -7,6 +7,7 @@ using System;
 using System.Threading.Tasks;
 using CyreDor.Resources;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace CyreDor

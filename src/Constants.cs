@@ -8,7 +8,7 @@ namespace CyreDor
         public static readonly string ClientSecret = "YOUR_CLIENT_SECRET";
         public static readonly string Scope = "default,listing,app";
 
-        public static readonly string BaseRestUrl = "https://rest.homesale.example";
+        public static readonly string BaseRestUrl = System.Environment.GetEnvironmentVariable("CYREDOR_REST_URL") ?? "https://rest.homesale.example";
         /// <summary>
         /// Static readonly fields initialize in declaration order, so BaseRestUrl must stay above
         /// the URLs built from it.

@@ -3,6 +3,7 @@ using System.Reflection;
 using Autofac;
 using Autofac.Util;
 using CyreDor.Services.Application;
+using CyreDor.Services.FileDescriptor;
 using CyreDor.Services.GoogleAnalytics;
 using CyreDor.Services.Listing;
 using CyreDor.Services.Map;
@@ -49,6 +50,8 @@ namespace CyreDor
             builder.RegisterType<ApplicationService>().As<IApplicationService>().SingleInstance();
             builder.RegisterType<SfMapsService>().As<ISfMapsService>().SingleInstance();
             builder.RegisterType<DfpService>().As<IDfpService>().SingleInstance();
+            builder.RegisterType<GoogleAnalyticsService>().As<IGoogleAnalyticsService>().SingleInstance();
+            builder.RegisterType<FileDescriptorService>().As<IFileDescriptor>().SingleInstance();
         }
 
         public void RegisterViewModelDependencies(ContainerBuilder builder)

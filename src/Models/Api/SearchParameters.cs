@@ -81,7 +81,8 @@ namespace CyreDor.Models.Api
 
         public bool is_open_house { get; set; }
 
-        public string get_next_url { get; set; }
+        [NotAnApiParameter]
+        public string next_url { get; set; }
 
         [NotAnApiParameter]
         public bool SkipGeoLocationBoudaryProperties { get; set; }

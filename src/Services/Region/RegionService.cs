@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CyreDor.Core;
 using CyreDor.Models.Api;
-using CyreDor.Models.Internal;
 using CyreDor.Services.RestService;
 using CyreDor.SfMaps.Markers;
 

@@ -62,7 +62,7 @@ namespace CyreDor.Services.RestService
             }
         }
 
-        public async Task<T> GetApiModel<T>(string url, IUriParameters parameters, bool skipBaseUrlAndParam = false, CancellationToken ct = default) where T : IApiResponse
+        public async Task<T> GetApiModel<T>(string url, IUriParameters parameters = null, bool skipBaseUrlAndParam = false, bool hasQueryCollection = false, CancellationToken ct = default) where T : IApiResponse
         {
             if (_token == null || _token.IsExpired())
                 await RefreshToken();
@@ -78,7 +78,7 @@ namespace CyreDor.Services.RestService
                 var properties = parameters.SkipGeoLocationBoudaryProperties
                     ? parameters.GetType().GetFilteredProperties().IgnoreGetLocationBoundaryProperties()
                     : parameters.GetType().GetFilteredProperties().IgnorePositionProperty();
-                url = string.Format(url + "?{0}",
+                url = string.Format(url + (hasQueryCollection ? "&" : "?") + "{0}",
                     string.Join("&", properties.Where(x => x.GetValue(parameters, null) != null).Select(x =>
                     {
                         if (x.PropertyType.IsArray)

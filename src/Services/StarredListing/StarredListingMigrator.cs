@@ -21,7 +21,7 @@ namespace CyreDor.Services.StarredListing
 
         public async Task Migrate()
         {
-            var migrated = (bool)Application.Current.Properties[Constants.StarredListingMigratedKey];
+            var migrated = (bool)Xamarin.Forms.Application.Current.Properties[Constants.StarredListingMigratedKey];
             if (migrated == false)
             {
                 try
@@ -35,8 +35,8 @@ namespace CyreDor.Services.StarredListing
                             await _starredListingService.Add(dto.Id);
                         }
 
-                        Application.Current.Properties[Constants.StarredListingMigratedKey] = true;
-                        await Application.Current.SavePropertiesAsync();
+                        Xamarin.Forms.Application.Current.Properties[Constants.StarredListingMigratedKey] = true;
+                        await Xamarin.Forms.Application.Current.SavePropertiesAsync();
                     }
                 }
                 catch(System.Exception e)
@@ -48,7 +48,7 @@ namespace CyreDor.Services.StarredListing
 
         public async Task CreateAppProperty()
         {
-            var application = Application.Current;
+            var application = Xamarin.Forms.Application.Current;
             var applicationProperties = application.Properties;
             if (!applicationProperties.ContainsKey(Constants.StarredListingMigratedKey))
             {

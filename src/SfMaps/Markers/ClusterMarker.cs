@@ -1,4 +1,5 @@
 using CyreDor.Models.Api;
+using Region = CyreDor.Models.Api.Region;
 using Syncfusion.SfMaps.XForms;
 using Xamarin.Forms;
 
@@ -10,7 +11,7 @@ namespace CyreDor.SfMaps.Markers
         {
             var image = new Image
             {
-                Source = ImageSource.FromResource("CyreDor.EmbeddedImages.marker-cluster.png", null),
+                Source = ImageSource.FromResource("CyreDor.EmbeddedImages.marker-cluster.png", typeof(ClusterMarker)),
                 Scale = 1,
                 Aspect = Aspect.AspectFit,
                 HorizontalOptions = LayoutOptions.StartAndExpand,

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using ReactiveUI;
 
 namespace CyreDor.ViewModels.Base
@@ -6,6 +7,11 @@ namespace CyreDor.ViewModels.Base
     {
         public virtual void Init(object initData)
         {
+        }
+
+        protected TRet RaiseAndSetIfChanged<TRet>(ref TRet backingField, TRet newValue, [CallerMemberName] string propertyName = null)
+        {
+            return IReactiveObjectExtensions.RaiseAndSetIfChanged(this, ref backingField, newValue, propertyName);
         }
     }
 }

@@ -144,7 +144,7 @@ namespace CyreDor.ViewModels.Map
 
             if(RegionMarkers == null)
             {
-                this.CurrentZoomLevel = this.TorneRiaMap.ZoomLevel;
+                this.CurrentZoomLevel = (int)this.TorneRiaMap.ZoomLevel;
 
                 ActivityIndicatorVisible = true;
 

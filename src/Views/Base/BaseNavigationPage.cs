@@ -22,7 +22,7 @@ namespace CyreDor.Views.Base
 
                     if (RootPage is IActiveAware activeAwareRoot)
                     {
-                        activeAwareRoot.IsActive = true;
+                        activeAwareRoot.IsActive = value;
                     }
                 }
             }

@@ -11,10 +11,6 @@ namespace CyreDor.Views.Filter
     [XamlFilePath("Views/Filter/FilterPage.xaml")]
     public partial class FilterPage : PageBase<FilterViewModel>
     {
-        public FilterPage()
-        {
-        }
-
         private DataTemplate CreateSelectedCheckBoxListTemplate()
         {
             return new DataTemplate(() =>
@@ -98,7 +94,7 @@ namespace CyreDor.Views.Filter
                     Wrap = FlexWrap.Wrap
                 };
                 priceLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("SelectedPriceRange"));
-                BindableLayout.SetItemTemplate(priceLayout, new DataTemplate(() => CreatePriceRangeItem(priceLayout)));
+                BindableLayout.SetItemTemplate(priceLayout, CreatePriceRangeItemTemplate(priceLayout));
                 return priceLayout;
             });
         }

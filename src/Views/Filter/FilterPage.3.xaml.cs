@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Reactive.Disposables;
 using System.Reactive.Threading.Tasks;
-using CyreDor.Themes;
-using CyreDor.Utils;
 using CyreDor.Views.Base;
 using ReactiveUI;
 using Xamarin.Forms;
@@ -12,43 +10,22 @@ using System.Reactive.Linq;
 
 namespace CyreDor.Views.Filter
 {
-    [DesignTimeVisible(false)]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FilterPage : PageBase<ViewModels.Filter.FilterViewModel>
     {
         public FilterPage()
         {
             InitializeComponent();
+            BindingContext = ViewModel;
         }
 
-        private void BindingView()
+        protected override void OnAppearing()
         {
-            this.Bind(ViewModel,
-                vm => vm.Navigation,
-                v => v.Navigation).DisposeWith(Disposable);
-
-            this.Bind(ViewModel,
-                vm => vm.SelectedPropertyType,
-            v => v.PropertyType.ScrollToIndexCommand).DisposeWith(Disposable);
-
-            this.Bind(ViewModel,
-                vm => vm.SelectedBedroom,
-            v => v.Bedroom.ScrollToIndexCommand).DisposeWith(Disposable);
-
-            this.Bind(ViewModel,
-                vm => vm.SelectedBathroom,
-            v => v.Bathroom.ScrollToIndexCommand).DisposeWith(Disposable);
-
-            this.OneWayBind(ViewModel,
-                vm => vm.SelectedFilterForAdapter,
-                v => v.SelectedFilters.ItemsSource);
-
-            this.OneWayBind(ViewModel,
-                vm => vm.SelectedPropertyType,
-            v => v.PropertyType.ScrollToIndexCommand).DisposeWith(Disposable);
+            base.OnAppearing();
+            ViewModel.OnAppearing();
         }
 
-        private DataTemplate CreateSelectedFilterTemplate()
+        private DataTemplate CreatePriceRangeItemTemplate(FlexLayout priceLayout)
         {
             return new DataTemplate(() =>
             {
@@ -78,7 +55,7 @@ namespace CyreDor.Views.Filter
                     Source = "clear_filter"
                 };
                 removeButton.SetBinding(ImageButton.CommandProperty,
-                    new Binding("BindingContext.RemoveFromSelectedFilterCommand", source: PriceLayout));
+                    new Binding("BindingContext.RemoveFromSelectedFilterCommand", source: priceLayout));
                 content.Children.Add(removeButton);
 
                 frame.Content = content;
@@ -101,7 +78,7 @@ namespace CyreDor.Views.Filter
                     Wrap = FlexWrap.Wrap
                 };
                 bedroomLayout.SetBinding(BindableLayout.ItemsSourceProperty, "SelectedBedroom");
-                BindableLayout.SetItemTemplate(bedroomLayout, new DataTemplate(CreateBedroomItem));
+                BindableLayout.SetItemTemplate(bedroomLayout, CreateBedroomItemTemplate(bedroomLayout));
                 return bedroomLayout;
             });
         }

@@ -4,7 +4,7 @@ namespace CyreDor.Views.Filter
 {
     public partial class FilterPage
     {
-        private DataTemplate CreateSelectedFilterTemplate()
+        private DataTemplate CreateBedroomItemTemplate(FlexLayout bedroomLayout)
         {
             return new DataTemplate(() =>
             {
@@ -26,7 +26,7 @@ namespace CyreDor.Views.Filter
                     Source = ImageSource.FromFile("clear_filter")
                 };
                 clearFilterButton.SetBinding(ImageButton.CommandProperty,
-                    new Binding("BindingContext.RemoveFromSelectedFilterCommand", source: BedroomLayout));
+                    new Binding("BindingContext.RemoveFromSelectedFilterCommand", source: bedroomLayout));
 
                 var selectedFilterFrame = new Frame
                 {

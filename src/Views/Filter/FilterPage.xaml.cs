@@ -12,9 +12,9 @@ namespace CyreDor.Views.Filter
     {
         private void InitializeComponent()
         {
-            var checkboxListTemplate = new DataTemplate(LoadCheckboxListTemplate);
-            var priceTemplate = new DataTemplate(LoadPriceTemplate);
-            var bedroomTemplate = new DataTemplate(LoadBedroomTemplate);
+            var checkboxListTemplate = CreateSelectedCheckBoxListTemplate();
+            var priceTemplate = CreateSelectedPriceRangeTemplate();
+            var bedroomTemplate = CreateBedroomLayoutTemplate();
             var filterTemplateSelector = new FilterTemplateSelector
             {
                 CheckboxListTemplate = checkboxListTemplate,

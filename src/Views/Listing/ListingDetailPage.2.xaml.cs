@@ -3,9 +3,6 @@ using Autofac;
 using CyreDor.Controls;
 using CyreDor.Converters;
 using CyreDor.Core;
-using CyreDor.Core.Database;
-using CyreDor.Core.Models;
-using CyreDor.Core.Services;
 using CyreDor.Helpers;
 using CyreDor.Resources;
 using CyreDor.ViewModels.Listing;
@@ -32,37 +29,6 @@ namespace CyreDor.Views.Listing
             InitializeComponent();
         }
         
-        public async void SegmentedControlSectionTapped(object sender, EventArgs e)
-        {
-            var section = (StackLayout)sender;
-            var sectionClassId = section.ClassId;
-    
-            var selectedPartial = ViewModel.Container.Resolve<ListingDetailBoxView>(new NamedParameter("partialBoxViewIndex", Convert.ToInt32(sectionClassId)));
-            await PartialContainer.Navigation.PushAsync(selectedPartial);
-    
-            switch (sectionClassId)
-            {
-                case "0":
-                    SegmentedControlContainer.BackgroundColor = new Color(0.3450980484485626, 0.7490196228027344, 0.14901961386203766, 1);
-                    DescriptionButton.Style = (Style) Application.Current.Resources["selectedPartialContainerButton"];
-                    break;
-                case "1":
-                    SegmentedControlContainer.BackgroundColor = new Color(0.06274509803921569, 0.7843137254901961, 0.7686274509803922, 1);
-                    CostsButton.Style = (Style) Application.Current.Resources["selectedPartialContainerButton"];
-                    break;
-                case "2":
-                    SegmentedControlContainer.BackgroundColor = new Color(0, 0.7764706015586853, 1, 1);
-                    MapButton.Style = (Style) Application.Current.Resources["selectedPartialContainerButton"];
-                    break;
-            }
-        }
-        
-        public void Carousel_OnPositionSelected(object sender, PositionChangedEventArgs e)
-        {
-            ViewModel.PageIndicatorModel.CurrentPageIndex = e.CurrentPosition;
-            ViewModel.PageIndicatorModel.CarouselPageLength = ViewModel.PageIndicatorModel.CarouselPageLength;
-        }
-
         private static T GetApplicationResource<T>(string key)
         {
             return (T) Application.Current.Resources[key];
@@ -72,11 +38,11 @@ namespace CyreDor.Views.Listing
         {
             Resources = new ResourceDictionary
             {
-                { "visibilityConverter", new VisibilityConverter() },
+                { "visibilityConverter", new Converters.VisibilityConverter() },
                 { "stringCaseConverter", new StringCaseConverter() }
             };
 
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             NavigationPage.SetHasNavigationBar(this, false);
 
@@ -85,7 +51,7 @@ namespace CyreDor.Views.Listing
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                ItemTemplate = new DataTemplate(LoadCarouselItemTemplate)
+                ItemTemplate = LoadCarouselItemTemplate()
             };
             Carousel.PositionChanged += Carousel_OnPositionSelected;
             Carousel.SetBinding(VisualElement.HeightRequestProperty, "ImageHeight");
@@ -149,7 +115,7 @@ namespace CyreDor.Views.Listing
 
             var descriptionLabel = new Label
             {
-                FontFamily = GetApplicationResource<string>("ProximaNova-Semibold"),
+                FontFamily = GetApplicationResource<OnPlatform<string>>("ProximaNova-Semibold"),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 TextColor = Color.White,

@@ -15,12 +15,10 @@ namespace CyreDor.Views.Listing
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListingDetailPage : PageBase<ListingDetailViewModel>
     {
-        public ListingDetailPage()
+        private DataTemplate LoadCarouselItemTemplate()
         {
-            this.InitializeComponent();
-
             // LOAD DATA TEMPLATE
-            Carousel.ItemTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var carouselGrid = new Grid
                 {
@@ -76,7 +74,7 @@ namespace CyreDor.Views.Listing
                                     Rotation = 90,
                                     Scale = 1.5,
                                 }
-                                .Bind(Image.IsVisibleProperty, "ItemDescription", converter: (IValueConverter)Application.Current.Resources["visibilityConverter"])
+                                .Bind(Image.IsVisibleProperty, "ItemDescription", converter: (IValueConverter)Resources["visibilityConverter"])
                                 .Bind(Image.OpacityProperty, "BindingContext.DescriptionArrowOpacity", source: Carousel),
                             },
                         }

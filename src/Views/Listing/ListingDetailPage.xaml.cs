@@ -15,10 +15,6 @@ namespace CyreDor.Views.Listing
 		private double _height;
 		private int _currentSelectedStackLayoutId;
 
-		public ListingDetailPage() {
-
-		}
-
 		public ListingDetailPage(string listingId)
 		{
 			InitializeComponent();
@@ -42,7 +38,7 @@ namespace CyreDor.Views.Listing
 			{
 				BindingContext = ViewModel
 			};
-			var map = new Map
+			var map = new Partials.Map
 			{
 				BindingContext = ViewModel
 			};

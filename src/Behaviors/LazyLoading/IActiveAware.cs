@@ -1,0 +1,11 @@
+using System;
+
+namespace CyreDor.Behaviors.LazyLoading
+{
+    public interface IActiveAware
+    {
+        bool IsActive { get; set; }
+
+        event EventHandler IsActiveChanged;
+    }
+}

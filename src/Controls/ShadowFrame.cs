@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CyreDor.Controls
+{
+    public class ShadowFrame : Frame
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreDor.Core
+{
+    public interface IUriParameters
+    {
+        bool SkipGeoLocationBoudaryProperties { get; }
+    }
+}

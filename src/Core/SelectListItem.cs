@@ -1,0 +1,11 @@
+namespace CyreDor.Core
+{
+    public class SelectListItem
+    {
+        public string Text { get; set; }
+
+        public string Value { get; set; }
+
+        public bool Selected { get; set; }
+    }
+}

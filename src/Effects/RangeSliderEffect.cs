@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CyreDor.Effects
+{
+    public class RangeSliderEffect : RoutingEffect
+    {
+        public RangeSliderEffect() : base("CyreDor.RangeSliderEffect")
+        {
+        }
+    }
+}

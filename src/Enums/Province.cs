@@ -1,0 +1,7 @@
+namespace CyreDor.Enums
+{
+    public enum Province
+    {
+        Qc = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace CyreDor.Models.Api
+{
+    public interface IApiResponse
+    {
+    }
+}

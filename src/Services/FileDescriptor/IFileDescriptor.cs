@@ -1,0 +1,7 @@
+namespace CyreDor.Services.FileDescriptor
+{
+    public interface IFileDescriptor
+    {
+        string GetStarredListingPath();
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreDor.Services.GoogleAnalytics
+{
+    public enum Event
+    {
+        ZaldeFen_Listing_Click
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyreDor.Services.GoogleAnalytics
+{
+    public interface IDfpService
+    {
+        string GetAd();
+    }
+}

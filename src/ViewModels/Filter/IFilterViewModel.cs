@@ -1,0 +1,7 @@
+namespace CyreDor.ViewModels.Filter
+{
+    public interface IFilterViewModel
+    {
+        void Reset();
+    }
+}

@@ -1,0 +1,6 @@
+namespace CyreDor.Views.Base
+{
+    public interface IPage
+    {
+    }
+}
