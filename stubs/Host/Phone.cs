@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -41,8 +42,9 @@ namespace CyreDor.Host
 
         private static Rectangle FullScreen => new Rectangle(Point.Zero, s_info.Size);
 
-        // Starts the app as the platform head does; dataDir sets CYREDOR_DATA_DIR, the app's data folder.
-        public static Phone Start(string dataDir = null)
+        // Starts the app as the platform head does; dataDir sets CYREDOR_DATA_DIR, the app's data folder;
+        // ioc (an IoC subclass) may replace registrations.
+        public static Phone Start(string dataDir = null, IoC ioc = null)
         {
             if (dataDir != null)
                 Environment.SetEnvironmentVariable("CYREDOR_DATA_DIR", dataDir);
@@ -54,9 +56,13 @@ namespace CyreDor.Host
             {
                 PopupNavigation.Instance.PopAllAsync(false);
                 s_current = phone;
+                // A new phone is a new process: no subscriber of the last app's messaging center remains.
+                typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                MessagingCenter.Subscribe<Page, AlertArguments>(s_main, Page.AlertSignalName, (_, a) => s_current.OnAlert(a));
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_main, Page.ActionSheetSignalName, (_, a) => s_current.OnActionSheet(a));
 
                 var builder = new ContainerBuilder();
-                var ioc = new IoC();
+                ioc ??= new IoC();
                 ioc.RegisterCoreDependencies(builder);
                 ioc.RegisterViewModelDependencies(builder);
                 ioc.Publish(builder);
@@ -95,14 +101,14 @@ namespace CyreDor.Host
         }
 
         // Waits until nothing has run on the main thread for half a second, with no web request under
-        // way and no timer due soon (at most 30 s); a crash on the main thread is thrown here.
+        // way, no timer due soon and no animation running (at most 30 s); a crash on the main thread is thrown here.
         public void Settle()
         {
             if (s_main.IsCurrent)
                 throw new InvalidOperationException("Settle waits for the main thread: call it from another thread.");
             var deadline = MainThread.Now + 30000;
             while (MainThread.Now < deadline && !(s_main.Idle && Volatile.Read(ref s_requests) == 0
-                && MainThread.Now - s_main.LastActivity >= 500 && !s_services.TimerDueWithin(1000)))
+                && MainThread.Now - s_main.LastActivity >= 500 && !s_services.TimerDueWithin(1000) && !(Ticker.Default is PhoneTicker { Running: true })))
                 Thread.Sleep(20);
             s_main.ThrowCrash();
         }
@@ -146,8 +152,6 @@ namespace CyreDor.Host
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
             DependencyService.RegisterSingleton<IDeserializer>(s_store = new PropertyStore());
-            MessagingCenter.Subscribe<Page, AlertArguments>(s_main, Page.AlertSignalName, (_, a) => s_current.OnAlert(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_main, Page.ActionSheetSignalName, (_, a) => s_current.OnActionSheet(a));
 
             // Web requests under way keep the app from settling.
             ActivitySource.AddActivityListener(new ActivityListener

@@ -201,6 +201,9 @@ namespace CyreDor.Host
 
         public PhoneTicker(MainThread main) => _main = main;
 
+        // Forms has animations running.
+        public bool Running => Volatile.Read(ref _timer) != null;
+
         protected override void EnableTimer() => _timer = new Timer(_ =>
         {
             if (Interlocked.Exchange(ref _queued, 1) == 0)

@@ -29,13 +29,15 @@ namespace CyreDor.Host
                 lines.Add("popup:");
             else if (page.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(page) && !string.IsNullOrEmpty(page.Title))
                 lines.Add("title: " + page.Title);
+            if (popup == null && page.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(page) && NavigationPage.GetTitleView(page) is View titleView)
+                Walk(titleView, lines);
             Walk(page, lines);
             return string.Concat(lines.Select(line => line + "\n"));
         }
 
         private static void Walk(Element element, List<string> lines)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity == 0))
                 return;
             switch (element)
             {

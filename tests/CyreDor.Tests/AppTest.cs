@@ -3,10 +3,14 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using CyreDor.Core;
 using CyreDor.Host;
 using CyreDor.Models.Api;
 using CyreDor.RestApi;
+using CyreDor.SfMaps.Map;
+using CyreDor.ViewModels.Map;
+using CyreDor.Views.Map;
 using Xamarin.Forms;
 using Xunit;
 
@@ -47,14 +51,14 @@ namespace CyreDor.Tests
         }
 
         /// <summary>Starts the app in the given phone language, with fresh session state.</summary>
-        protected Phone Start(string culture = "fr-CA")
+        protected Phone Start(string culture = "fr-CA", IoC ioc = null)
         {
             _ = ApiUrl;
             Session.Instance.SearchParameters = new SearchParameters();
             Session.Instance.CurrentCenterPositionOnMap = default;
             Session.Instance.StarredTabFirstClickDone = false;
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(culture);
-            return Phone = Phone.Start(DataDir);
+            return Phone = Phone.Start(DataDir, ioc);
         }
 
         protected string Screen() => Phone.Screen();
@@ -83,6 +87,20 @@ namespace CyreDor.Tests
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                     tap.SendTapped(view);
             });
+        }
+
+        /// <summary>The map tab's view model.</summary>
+        protected MapViewModel MapViewModel =>
+            Phone.Run(() => ((MapPage)((NavigationPage)((TabbedPage)Phone.App.MainPage).Children[0]).RootPage).ViewModel);
+
+        /// <summary>A finger on the map, then the wait for its 200 ms timer (which the phone does not see) and what it loads.</summary>
+        protected void OnMap(Action<TorneRiaMap> gesture)
+        {
+            var viewModel = MapViewModel;
+            Phone.Run(() => gesture(viewModel.TorneRiaMap));
+            while (viewModel.timer.Enabled)
+                Thread.Sleep(20);
+            Phone.Settle();
         }
 
         /// <summary>Selects a tab of the main page, as a tap on the tab bar does.</summary>

@@ -75,7 +75,7 @@ namespace CyreDor.Services.Listing
         {
             var urls = new List<string>();
             var baseUrl = photoBaseUrls.GetPropertyValue(source);
-            foreach (var photo in photos.OrderBy(x => x.IsPrimary))
+            foreach (var photo in photos.OrderByDescending(x => x.IsPrimary))
             {
                 var formatUrl = string.Empty;
                 switch (format)

@@ -106,6 +106,11 @@ namespace CyreDor.Services.RestService
             {
                 _token = null;
                 await RefreshToken();
+                if (_token == null)
+                {
+                    await _applicationService.ShowPopup(Strings.InternetRequired);
+                    return default;
+                }
                 response = await GetResponseAsync(url, skipBaseUrlAndParam, ct);
 
                 if (response == null)

@@ -33,6 +33,7 @@ namespace CyreDor.ViewModels.Listing
         private readonly IMessagingService _messagingService;
         private readonly IGoogleAnalyticsService _googleAnalyticsService;
         private readonly IApplicationService _applicationService;
+        private int _loads;
         #endregion
 
         #region Public Properties
@@ -122,6 +123,7 @@ namespace CyreDor.ViewModels.Listing
 
         public async Task LoadListings()
         {
+            int load = ++_loads;
             IsBusy = true;
             IsVisible = false;
 
@@ -129,6 +131,9 @@ namespace CyreDor.ViewModels.Listing
             Session.Instance.SearchParameters.SkipGeoLocationBoudaryProperties = true;
 
             ListingListModel model = await _listingService.GetListingsAs<ListingListModel>(null);
+            // The answer to an older load is dropped.
+            if (load != _loads)
+                return;
             if (model == null || model.Listings.Count == 0)
             {
                 this.ToggleNoItemLabel();
