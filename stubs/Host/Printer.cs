@@ -27,10 +27,13 @@ namespace CyreDor.Host
             var page = (Page)popup ?? Phone.Chain(top).Last();
             if (popup != null)
                 lines.Add("popup:");
-            else if (page.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(page) && !string.IsNullOrEmpty(page.Title))
-                lines.Add("title: " + page.Title);
-            if (popup == null && page.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(page) && NavigationPage.GetTitleView(page) is View titleView)
-                Walk(titleView, lines);
+            else if (page.Parent is NavigationPage && NavigationPage.GetHasNavigationBar(page))
+            {
+                if (!string.IsNullOrEmpty(page.Title))
+                    lines.Add("title: " + page.Title);
+                if (NavigationPage.GetTitleView(page) is View titleView)
+                    Walk(titleView, lines);
+            }
             Walk(page, lines);
             return string.Concat(lines.Select(line => line + "\n"));
         }
