@@ -146,6 +146,10 @@ namespace CyreDor.Host
         {
             if (s_main != null)
                 return;
+            // HttpClient starts a request on the thread pool: threads blocked waiting on the main thread
+            // must not delay it past the settle time.
+            ThreadPool.GetMinThreads(out var workers, out var ports);
+            ThreadPool.SetMinThreads(Math.Max(workers, 32), ports);
             s_main = new MainThread { Frame = () => s_current?.Sync() };
             Device.PlatformServices = s_services = new PlatformServices(s_main);
             Device.Info = s_info = new PhoneInfo();
@@ -158,11 +162,15 @@ namespace CyreDor.Host
             {
                 ShouldListenTo = source => source.Name == "System.Net.Http",
                 Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.PropagationData,
-                ActivityStarted = _ => Interlocked.Increment(ref s_requests),
+                ActivityStarted = _ =>
+                {
+                    s_main.LastActivity = MainThread.Now;
+                    Interlocked.Increment(ref s_requests);
+                },
                 ActivityStopped = _ =>
                 {
-                    Interlocked.Decrement(ref s_requests);
                     s_main.LastActivity = MainThread.Now;
+                    Interlocked.Decrement(ref s_requests);
                 },
             });
         }
