@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # The start: the REST API stand-in on 127.0.0.1, then the app on the phone stand-in (stubs/Host).
-# Settings: LC_ALL (the phone's language), CYREDOR_DATA_DIR (the app's data folder), CYREDOR_API_MAINTENANCE=1.
+# Settings: LC_ALL (the phone's language), CYREDOR_DEVICE_LOCATION (the phone's location), CYREDOR_DATA_DIR (the app's data folder), CYREDOR_API_MAINTENANCE=1.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build CyreDor.sln -nologo -v q -clp:ErrorsOnly

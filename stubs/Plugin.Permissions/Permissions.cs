@@ -1,4 +1,4 @@
-// Stand-in for the Plugin.Permissions package (not served here): the virtual device's permission answers.
+// Stand-in for the Plugin.Permissions package (not served here): the phone's permission answers.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Plugin.Permissions.Abstractions;
@@ -22,7 +22,7 @@ namespace Plugin.Permissions
     {
         public static IPermissions Current { get; } = new DevicePermissions();
 
-        // The virtual device grants location.
+        // The phone grants location.
         private class DevicePermissions : IPermissions
         {
             public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission) =>

@@ -1,5 +1,5 @@
 // Stand-in for the Xamarin.Essentials package on a phone (the served package only throws off-device):
-// a virtual device that does each call and says so on the console. Same names and signatures as the package.
+// a phone that does each call and says so on the console. Same names and signatures as the package.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +14,7 @@ namespace Xamarin.Essentials
 
     public static class DeviceInfo
     {
-        public static DeviceType DeviceType => DeviceType.Virtual;
+        public static DeviceType DeviceType => DeviceType.Physical;
     }
 
     public static class PhoneDialer
@@ -94,10 +94,13 @@ namespace Xamarin.Essentials
 
     public static class Geolocation
     {
-        // The device's position: setting CYREDOR_DEVICE_LOCATION="lat,lon", else Montreal.
+        // The phone's position: setting CYREDOR_DEVICE_LOCATION="lat,lon"; unset, location is off.
         public static Task<Location> GetLocationAsync(GeolocationRequest request)
         {
-            var parts = (Environment.GetEnvironmentVariable("CYREDOR_DEVICE_LOCATION") ?? "45.5017,-73.5673").Split(',');
+            var setting = Environment.GetEnvironmentVariable("CYREDOR_DEVICE_LOCATION");
+            if (string.IsNullOrWhiteSpace(setting))
+                throw new FeatureNotEnabledException("Location services are not enabled on the device.");
+            var parts = setting.Split(',');
             var location = new Location(
                 double.Parse(parts[0], CultureInfo.InvariantCulture),
                 double.Parse(parts[1], CultureInfo.InvariantCulture));
@@ -128,6 +131,9 @@ namespace Xamarin.Essentials
 
     public class FeatureNotEnabledException : InvalidOperationException
     {
+        public FeatureNotEnabledException(string message) : base(message)
+        {
+        }
     }
 
     public class PermissionException : UnauthorizedAccessException

@@ -65,7 +65,7 @@ namespace CyreDor.Tests
             Assert.Contains("marker 1009 45,4005,-71,8895 (CommercialMarker)", screen);
             Assert.Contains("marker 1010 45,382,-71,942 (NewMarker)", screen);
             Assert.Contains("marker 1011 45,2655,-72,1475 (LotMarker)", screen);
-            Assert.Contains("marker Position 49,315672,-70,132068 (CurrentPositionMarker)", screen);
+            Assert.DoesNotContain("CurrentPositionMarker", screen);
             Assert.DoesNotContain("ClusterMarker", screen);
 
             var commercial = Marker("1009");
@@ -119,23 +119,38 @@ namespace CyreDor.Tests
         [Fact]
         public void MyPositionAndLegendButtons()
         {
-            StartAt(Quebec);
+            Environment.SetEnvironmentVariable("CYREDOR_DEVICE_LOCATION", "45.48,-75.70");
+            try
+            {
+                Start();
+                _vm = Phone.Run(() => ((MapPage)Phone.CurrentPage).ViewModel);
+                OnMap(_ => { });
+                var screen = Screen();
+                Assert.Contains("[map zoom 15 at 45.48,-75.7]", screen);
+                Assert.Contains("marker Position 45,48,-75,7 (CurrentPositionMarker)", screen);
+                Select("Position");
+                Assert.Empty(PopupNavigation.Instance.PopupStack);
 
-            Tap(Icon("ico_proximit"));
-            Assert.Contains("[map zoom 15 at 49.3157,-70.1321]", Screen());
+                MoveTo(Quebec);
+                Assert.Contains("[map zoom 15 at 46.81,-71.225]", Screen());
+                Tap(Icon("ico_proximit"));
+                OnMap(_ => { });
+                Assert.Contains("[map zoom 15 at 45.48,-75.7]", Screen());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CYREDOR_DEVICE_LOCATION", null);
+            }
 
             Tap(Icon("legende.png"));
-            var screen = Screen();
-            Assert.StartsWith("popup:\nLégende\n", screen);
-            Assert.Contains("Maison neuve", screen);
+            Assert.StartsWith("popup:\nLégende\n", Screen());
+            Assert.Contains("Maison neuve", Screen());
         }
 
         [Fact]
         public void SelectingAListing_ShowsItsPreview_StarCloseAndOpenTheDetail()
         {
             StartAt(Quebec);
-            Select("Position");
-            Assert.Empty(PopupNavigation.Instance.PopupStack);
 
             Select("1002");
             var screen = Screen();
