@@ -35,10 +35,10 @@ namespace CyreDor
             MainPage = new MainPage();
         }
 
-        protected override void OnStart()
+        protected override async void OnStart()
         {
            var task = Task.Run(async () => await OnStartTask());
-           task.Wait();
+           await task;
         }
 
         public async Task OnStartTask()

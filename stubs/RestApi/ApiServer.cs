@@ -19,6 +19,8 @@ public static class ApiServer
     public static bool Maintenance { get; set; } = Environment.GetEnvironmentVariable("CYREDOR_API_MAINTENANCE") == "1";
     public static int TokenSeconds { get; set; } = int.TryParse(Environment.GetEnvironmentVariable("CYREDOR_API_TOKEN_SECONDS"), out var s) ? s : 3600;
     public static bool RefuseAuth { get; set; }
+    // A slow network: how long /auth takes to answer.
+    public static TimeSpan AuthDelay { get; set; }
 
     /// <summary>"METHOD path?query lang=&lt;Accept-Language&gt;" per request, the query percent-decoded.</summary>
     public static IReadOnlyList<string> Requests { get { lock (Log) return Log.ToArray(); } }
@@ -50,6 +52,7 @@ public static class ApiServer
 
         app.MapPost("/auth", async c =>
         {
+            await Task.Delay(AuthDelay);
             var f = c.Request.HasFormContentType ? await c.Request.ReadFormAsync() : null;
             if (RefuseAuth || f == null || f["grant_type"] != "client_credentials" || string.IsNullOrEmpty(f["client_id"]) || string.IsNullOrEmpty(f["client_secret"]))
             {

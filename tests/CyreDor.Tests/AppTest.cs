@@ -39,6 +39,7 @@ namespace CyreDor.Tests
         {
             ApiServer.Maintenance = false;
             ApiServer.RefuseAuth = false;
+            ApiServer.AuthDelay = TimeSpan.Zero;
             Directory.CreateDirectory(DataDir);
             Console.SetOut(TextWriter.Synchronized(new Tee(_output, ConsoleOut)));
         }

@@ -6,6 +6,7 @@ using CyreDor.RestApi;
 using CyreDor.Services.Navigation;
 using CyreDor.ViewModels.Listing;
 using CyreDor.Views.Listing;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -103,6 +104,24 @@ namespace CyreDor.Tests
 
             Tap(Find<StackLayout>(s => s.GestureRecognizers.Any()));
             Assert.Contains("N° 1002", Screen());
+        }
+
+        [Fact]
+        public void Detail_OfAListingWithoutPhotos_ShowsItsText()
+        {
+            var listing = Data.Find("1004");
+            var photos = listing["photos"];
+            listing["photos"] = new JArray();
+            try
+            {
+                Start();
+                Open("1004");
+                Assert.Contains("N° 1004", Screen());
+            }
+            finally
+            {
+                listing["photos"] = photos;
+            }
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace CyreDor.Tests
             Start();
             SelectTab(1);
             Assert.Contains(EmptyText, Screen());
+            Assert.False(FavouritesList().IsRefreshing);
 
             StarOnTheMap("1003");
             SelectTab(1);
@@ -117,7 +118,7 @@ namespace CyreDor.Tests
             Follow("tel:+14185550142");
             Follow("mailto:vendre@homesale.example");
 
-            Assert.Contains("dial 14185550142", Output);
+            Assert.Contains("dial +14185550142", Output);
             Assert.Contains("email vendre@homesale.example", Output);
         }
 

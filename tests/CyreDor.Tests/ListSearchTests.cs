@@ -80,6 +80,7 @@ namespace CyreDor.Tests
 
             Assert.Contains("Aucune propriété trouvée", Screen());
             Assert.Empty(Rows());
+            Assert.False(Find<InfiniteListView>().IsRefreshing);
             Assert.Contains("price=5000000~&", ApiServer.Requests.Last(r => r.StartsWith("GET /listings?")));
         }
 
@@ -90,6 +91,10 @@ namespace CyreDor.Tests
             MoveMap(46.81, -71.225);
             ToggleList();
             var list = Find<InfiniteListView>();
+            ApiServer.Maintenance = true;
+            Phone.Run(() => list.SendCellAppearing(list.TemplatedItems[11]));
+            Assert.False(list.IsRefreshing);
+            ApiServer.Maintenance = false;
             _mark = ApiServer.Requests.Count;
 
             Phone.Run(() => list.SendCellAppearing(list.TemplatedItems[11]));

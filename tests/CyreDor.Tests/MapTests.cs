@@ -9,6 +9,7 @@ using CyreDor.Models.Enums;
 using CyreDor.RestApi;
 using CyreDor.Services.Listing;
 using CyreDor.Services.Map;
+using CyreDor.Services.Navigation;
 using CyreDor.SfMaps.Map;
 using CyreDor.SfMaps.Markers;
 using CyreDor.ViewModels.Map;
@@ -210,15 +211,21 @@ namespace CyreDor.Tests
             var region = Assert.Single(mapService.GetRegionsClusterMarker());
             Assert.Equal(("46.829853", "-71.254028"), (region.Latitude, region.Longitude));
             var lot = mapService.CreateMarker<LotMarker>("1011", "45.2655", "-72.1475");
-            Assert.Equal(("1011", "45.2655", "-72.1475"), (lot.ListingId, lot.Latitude, lot.Longitude));
+            Assert.Equal(("1011", "1011", "45.2655", "-72.1475"), (lot.ListingId, lot.Label, lot.Latitude, lot.Longitude));
 
             var listings = await listingService.GetListings(quebec);
-            Assert.Equal(10, listings.Count);
-            Assert.Equal("1001", listings[0].ListingId);
+            Assert.Equal(new[] { "1001", "1002", "1003", "1004" }, listings.Select(m => m.ListingId));
             var listing = await listingService.GetListing("1002");
             Assert.Equal("1002", listing.Data.Id);
             var urls = listingService.GetPhotosUrls(listing.Data.Attributes.Photos, listing.Meta.PhotoBaseUrls, listing.Data.Attributes.Source, PhotoFormat.Format320);
             Assert.Equal(new[] { 1, 0, 2 }.Select(i => $"/photos/dp/1002/{i}_320.jpg"), urls.Select(u => new Uri(u).AbsolutePath));
+
+            Session.Instance.CurrentCenterPositionOnMap = new Point(-71.225, 46.81);
+            Assert.Equal("46.81%2C-71.225", Session.Instance.SearchParameters.position);
+
+            var page = new ContentPage();
+            Phone.Run(() => IoC.Container.Resolve<INavigationService>().ResetStack(page));
+            Assert.Same(page, Phone.App.MainPage);
         }
 
         private sealed class CrowdedFastMap : IFastMapService

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using CyreDor.RestApi;
 using CyreDor.Views.Map;
 using Xamarin.Forms;
@@ -53,6 +56,22 @@ namespace CyreDor.Tests
 
             Assert.StartsWith("POST /auth ", ApiServer.Requests[before]);
             Assert.Equal("{\"STARRED_LISTINGS\":\"\",\"STARRED_LISTINGS_MIGRATED\":false}", PropertiesFile);
+        }
+
+        [Fact]
+        public void Start_OnASlowNetwork_LeavesTheMainThreadFreeWhileTheTokenComes()
+        {
+            ApiServer.AuthDelay = TimeSpan.FromSeconds(3);
+            var before = ApiServer.Requests.Count;
+            var start = Task.Run(() => Start());
+            Assert.True(SpinWait.SpinUntil(() => ApiServer.Requests.Skip(before).Any(r => r.StartsWith("POST /auth ")), 10000));
+
+            var free = new ManualResetEventSlim();
+            Device.BeginInvokeOnMainThread(free.Set);
+
+            Assert.True(free.Wait(1000));
+            start.Wait();
+            Assert.Contains("marker Capitale-Nationale", Screen());
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace CyreDor.Models.Api
         {
             get
             {
-                return (Session.Instance.CurrentCenterPositionOnMap.Y + "%2C" + Session.Instance.CurrentCenterPositionOnMap.X);
+                return FormattableString.Invariant($"{Session.Instance.CurrentCenterPositionOnMap.Y}%2C{Session.Instance.CurrentCenterPositionOnMap.X}");
             }
         }
 

@@ -26,7 +26,15 @@ namespace CyreDor.Services.Listing
         {
             List<ResidentialMarker> markers = new List<ResidentialMarker>();
 
-            ListingsResponse threshold = await _RestService.GetApiModel<ListingsResponse>(BASE_PATH);
+            var parameters = new SearchParameters
+            {
+                min_latitude = boundary.BottomLeft.Y,
+                min_longitude = boundary.BottomLeft.X,
+                max_latitude = boundary.TopRight.Y,
+                max_longitude = boundary.TopRight.X
+            };
+
+            ListingsResponse threshold = await _RestService.GetApiModel<ListingsResponse>(BASE_PATH, parameters);
             foreach (var data in threshold.Data)
             {
                 markers.Add(new ResidentialMarker()

@@ -54,7 +54,7 @@ namespace CyreDor.Services.Navigation
 
             await GetNavigationPage().PopToRootAsync(animated);
 
-            foreach (var page in all)
+            foreach (var page in all.Skip(1))
             {
                 if (page is IDisposable disposable)
                 {
@@ -69,6 +69,7 @@ namespace CyreDor.Services.Navigation
 
             var tabbedPage = GetTabbedPage();
             all.Add(tabbedPage);
+            Xamarin.Forms.Application.Current.MainPage = page;
 
             foreach (var pg in all)
             {
@@ -92,7 +93,7 @@ namespace CyreDor.Services.Navigation
             var pageToRemove = navigation.CurrentPage;
 
 #pragma warning disable CS0618 // Type or member is obsolete
-            Device.BeginInvokeOnMainThread(async () =>
+            await Device.InvokeOnMainThreadAsync(async () =>
             {
                 await Push(page as Page, animated);
 

@@ -54,6 +54,7 @@ namespace CyreDor.Services.RestService
             }
             catch (Exception e)
             {
+                _token = null;
                 return;
             }
             finally
@@ -97,7 +98,7 @@ namespace CyreDor.Services.RestService
             }
 
 
-            var response = await GetResponseAsync(url, skipBaseUrlAndParam);
+            var response = await GetResponseAsync(url, skipBaseUrlAndParam, ct);
 
             if(response == null)
                 return default;

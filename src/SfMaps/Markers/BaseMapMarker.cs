@@ -9,11 +9,15 @@ namespace CyreDor.SfMaps.Markers
             nameof(ListingId),
             typeof(string),
             typeof(BaseMapMarker),
-            "",
+            null,
             BindingMode.TwoWay,
             propertyChanged: ListingIdPropertyChanged);
 
-        public string ListingId { get; set; }
+        public string ListingId
+        {
+            get => (string)GetValue(ListingIdProperty);
+            set => SetValue(ListingIdProperty, value);
+        }
 
         private static void ListingIdPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {

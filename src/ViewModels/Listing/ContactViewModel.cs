@@ -72,11 +72,11 @@ namespace CyreDor.ViewModels.Listing
             }
             catch (FeatureNotSupportedException)
             {
-
+                await Application.Current.MainPage.DisplayAlert("", Strings.FunctionNotAvailable, "OK");
             }
             catch (System.Exception)
             {
-
+                await Application.Current.MainPage.DisplayAlert("", Strings.FunctionNotAvailable, "OK");
             }
         }
     }

@@ -187,7 +187,7 @@ namespace CyreDor.ViewModels.Listing
             int count = Listing.Photos.Count;
 
             // Put main photo at first index
-            if (!Listing.Photos.First().IsPrimary)
+            if (Listing.Photos.FirstOrDefault()?.IsPrimary == false)
             {
                 var mainPhoto = Listing.Photos.SingleOrDefault(x => x.IsPrimary);
                 if (mainPhoto != null)

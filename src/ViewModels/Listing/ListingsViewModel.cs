@@ -137,6 +137,7 @@ namespace CyreDor.ViewModels.Listing
             if (model == null || model.Listings.Count == 0)
             {
                 this.ToggleNoItemLabel();
+                IsBusy = false;
                 return;
             }
 
@@ -185,7 +186,11 @@ namespace CyreDor.ViewModels.Listing
 
             ListingListModel model = await _listingService.GetListingsAs<ListingListModel>(Session.Instance.SearchParameters.next_url);
             if (model == null || model.Listings.Count == 0)
+            {
+                if (Device.RuntimePlatform == Device.Android)
+                    IsBusy = false;
                 return;
+            }
 
             Session.Instance.SearchParameters.next_url = model.Links.Next;
 

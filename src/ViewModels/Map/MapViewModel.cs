@@ -175,7 +175,7 @@ namespace CyreDor.ViewModels.Map
                 this.TorneRiaMap.SetZoom(14);
 
                 this._updateMap = false;
-                ActivityIndicatorVisible = true;
+                ActivityIndicatorVisible = false;
             }
         }
 
@@ -315,10 +315,13 @@ namespace CyreDor.ViewModels.Map
             }
 
             _previewListingPage.SetPosition(position);
-            PopupNavigation.Instance.Popping += async (s, e) => await OnPopping(s, e);
+            PopupNavigation.Instance.Popping -= OnPoppingEvent;
+            PopupNavigation.Instance.Popping += OnPoppingEvent;
             ActivityIndicatorVisible = false;
 
         }
+
+        private async void OnPoppingEvent(object sender, PopupNavigationEventArgs e) => await OnPopping(sender, e);
 
         private async Task OnPopping(object sender, PopupNavigationEventArgs e)
         {

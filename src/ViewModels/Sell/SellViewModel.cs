@@ -45,12 +45,14 @@ namespace CyreDor.ViewModels.Sell
         {
             if (e.Url.StartsWith("tel:+", StringComparison.CurrentCulture))
             {
-                await OpenWithPhone(e.Url.Substring(5));
+                e.Cancel = true;
+                await OpenWithPhone(e.Url.Substring(4));
                 return;
             }
 
             if (e.Url.StartsWith("mailto:", StringComparison.CurrentCulture))
             {
+                e.Cancel = true;
                 await SendEmail(e.Url.Substring(7));
             }
         }

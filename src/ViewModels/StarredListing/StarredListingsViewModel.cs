@@ -85,6 +85,7 @@ namespace CyreDor.ViewModels.StarredListing
             if (!ids.Any())
             {
                 ToggleNoItemLabel();
+                IsBusy = false;
                 return;
             }
 
@@ -99,6 +100,7 @@ namespace CyreDor.ViewModels.StarredListing
             if(listings.Listings.Count == 0)
             {
                 ToggleNoItemLabel();
+                IsBusy = false;
                 return;
             }
             
