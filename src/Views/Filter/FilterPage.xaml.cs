@@ -1,256 +1,101 @@
-using CyreDor.Controls;
-using CyreDor.Converters;
-using CyreDor.DataTemplates;
-using CyreDor.Resources;
-using CyreDor.ViewModels.Filter;
+using System.ComponentModel;
+using System.Reactive.Disposables;
+using System.Reactive.Threading.Tasks;
 using CyreDor.Views.Base;
+using ReactiveUI;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ReactiveUI.XamForms;
+using System.Reactive.Linq;
 
 namespace CyreDor.Views.Filter
 {
-    public partial class FilterPage : PageBase<FilterViewModel>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FilterPage : PageBase<ViewModels.Filter.FilterViewModel>
     {
-        private void InitializeComponent()
+        public FilterPage()
         {
-            var checkboxListTemplate = CreateSelectedCheckBoxListTemplate();
-            var priceTemplate = CreateSelectedPriceRangeTemplate();
-            var bedroomTemplate = CreateBedroomLayoutTemplate();
-            var filterTemplateSelector = new FilterTemplateSelector
-            {
-                CheckboxListTemplate = checkboxListTemplate,
-                PriceTemplate = priceTemplate,
-                BedroomTemplate = bedroomTemplate
-            };
-
-            Resources = new ResourceDictionary
-            {
-                { "stringCaseConverter", new StringCaseConverter() },
-                { "checkboxListTemplate", checkboxListTemplate },
-                { "PriceTemplate", priceTemplate },
-                { "BedroomTemplate", bedroomTemplate },
-                { "filterTemplateSelector", filterTemplateSelector }
-            };
-
-            SetBinding(TitleProperty, new Binding("Title"));
-            NavigationPage.SetHasBackButton(this, false);
-            NavigationPage.SetHasNavigationBar(this, true);
-
-            // Navigation bar
-            var backButton = new ImageButton { Source = "back_arrow" };
-            backButton.SetBinding(ImageButton.CommandProperty, new Binding("BackButtonCommand"));
-
-            var backTap = new TapGestureRecognizer();
-            backTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BackButtonCommand"));
-            var backLabel = new Label
-            {
-                Style = GetStyle("navbar"),
-                Text = Strings.Back,
-                VerticalTextAlignment = TextAlignment.Center
-            };
-            backLabel.GestureRecognizers.Add(backTap);
-
-            var backLayout = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                HorizontalOptions = LayoutOptions.StartAndExpand
-            };
-            backLayout.Children.Add(backButton);
-            backLayout.Children.Add(backLabel);
-
-            var resetButton = new Button
-            {
-                Style = GetStyle("navbarButton"),
-                Text = Strings.Reset
-            };
-            resetButton.SetBinding(Button.CommandProperty, new Binding("ResetCommand"));
-
-            var resetLayout = new StackLayout { HorizontalOptions = LayoutOptions.EndAndExpand };
-            resetLayout.Children.Add(resetButton);
-
-            var navbarRow = new StackLayout { Orientation = StackOrientation.Horizontal };
-            navbarRow.Children.Add(backLayout);
-            navbarRow.Children.Add(resetLayout);
-
-            var titleView = new StackLayout();
-            titleView.Children.Add(navbarRow);
-            NavigationPage.SetTitleView(this, titleView);
-
-            // Page content
-            var root = new StackLayout { Spacing = 0 };
-
-            var topSeparator = new BoxView
-            {
-                Style = GetStyle("separator"),
-                IsVisible = Device.RuntimePlatform == Device.Android,
-                Margin = new Thickness(0)
-            };
-            root.Children.Add(topSeparator);
-
-            var scrollContent = new StackLayout { Spacing = 0 };
-
-            var criteriaContainer = new StackLayout
-            {
-                Style = GetStyle("container"),
-                Spacing = 0
-            };
-
-            var searchCriteriaLayout = new StackLayout { Style = GetStyle("container") };
-            searchCriteriaLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H1"),
-                Text = Strings.Filters_SearchCriterias
-            });
-            var filtersLayout = new StackLayout { Spacing = 0 };
-            filtersLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("FilterViewModelCollection"));
-            BindableLayout.SetItemTemplateSelector(filtersLayout, filterTemplateSelector);
-            searchCriteriaLayout.Children.Add(filtersLayout);
-            searchCriteriaLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            criteriaContainer.Children.Add(searchCriteriaLayout);
-
-            var typesLayout = new StackLayout { Style = GetStyle("container") };
-            typesLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H2"),
-                Text = "Types"
-            });
-            var listingTypes = new CheckboxList();
-            listingTypes.SetBinding(BindingContextProperty, new Binding("ListingTypeViewModel"));
-            var listingTypesLayout = new StackLayout();
-            listingTypesLayout.Children.Add(listingTypes);
-            typesLayout.Children.Add(listingTypesLayout);
-            typesLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            criteriaContainer.Children.Add(typesLayout);
-
-            var priceLayout = new StackLayout { Style = GetStyle("container") };
-            priceLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H2"),
-                Text = Strings.Price
-            });
-            criteriaContainer.Children.Add(priceLayout);
-
-            scrollContent.Children.Add(criteriaContainer);
-
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                var priceSlider = new RangeSlider();
-                priceSlider.SetBinding(BindingContextProperty, new Binding("PriceRangeSliderViewModel"));
-                var priceSliderLayout = new StackLayout
-                {
-                    Style = GetStyle("container"),
-                    Spacing = 0
-                };
-                priceSliderLayout.Children.Add(priceSlider);
-                scrollContent.Children.Add(priceSliderLayout);
-            }
-            else if (Device.RuntimePlatform == Device.Android)
-            {
-                var priceSlider = new RangeSlider();
-                priceSlider.SetBinding(BindingContextProperty, new Binding("PriceRangeSliderViewModel"));
-                scrollContent.Children.Add(priceSlider);
-            }
-
-            var detailsContainer = new StackLayout
-            {
-                Style = GetStyle("container"),
-                Padding = new Thickness(15, -10, 15, 15)
-            };
-
-            var priceSeparatorLayout = new StackLayout { Spacing = 0 };
-            if (Device.RuntimePlatform == Device.iOS)
-            {
-                var priceSeparatorContainer = new StackLayout
-                {
-                    Style = GetStyle("container"),
-                    Spacing = 0
-                };
-                priceSeparatorContainer.Children.Add(new BoxView
-                {
-                    Style = GetStyle("separator"),
-                    Margin = new Thickness(0, -15, 0, 0)
-                });
-                priceSeparatorLayout.Children.Add(priceSeparatorContainer);
-            }
-            else if (Device.RuntimePlatform == Device.Android)
-            {
-                priceSeparatorLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            }
-            detailsContainer.Children.Add(priceSeparatorLayout);
-
-            var bedroomsLayout = new StackLayout { Style = GetStyle("container") };
-            bedroomsLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H2"),
-                Text = Strings.Filters_Bedrooms
-            });
-            var bedrooms = new Bedrooms();
-            bedrooms.SetBinding(BindingContextProperty, new Binding("BedroomSelectorViewModel"));
-            bedroomsLayout.Children.Add(bedrooms);
-            bedroomsLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            detailsContainer.Children.Add(bedroomsLayout);
-
-            var featuresLayout = new StackLayout { Style = GetStyle("container") };
-            featuresLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H2"),
-                Text = Strings.Filters_Features
-            });
-            var features = new CheckboxList();
-            features.SetBinding(BindingContextProperty, new Binding("ListingFeatureViewModel"));
-            var featuresListLayout = new StackLayout();
-            featuresListLayout.Children.Add(features);
-            featuresLayout.Children.Add(featuresListLayout);
-            featuresLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            detailsContainer.Children.Add(featuresLayout);
-
-            var displayOnlyLayout = new StackLayout { Style = GetStyle("container") };
-            displayOnlyLayout.Children.Add(new Label
-            {
-                Style = GetStyle("H2"),
-                Text = Strings.Filters_DisplayOnly
-            });
-            var displayOnly = new CheckboxList();
-            displayOnly.SetBinding(BindingContextProperty, new Binding("DisplayOnlyViewModel"));
-            var displayOnlyListLayout = new StackLayout();
-            displayOnlyListLayout.Children.Add(displayOnly);
-            displayOnlyLayout.Children.Add(displayOnlyListLayout);
-            displayOnlyLayout.Children.Add(new BoxView { Style = GetStyle("separator") });
-            detailsContainer.Children.Add(displayOnlyLayout);
-
-            scrollContent.Children.Add(detailsContainer);
-
-            root.Children.Add(new ScrollView { Content = scrollContent });
-
-            var resultsButton = new Button
-            {
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = Color.Yellow,
-                TextColor = Color.Black,
-                Text = Strings.Filters_DisplayResults
-            };
-            resultsButton.SetBinding(Button.CommandProperty, new Binding("FilterResultCommand"));
-
-            var resultsFrame = new ShadowFrame
-            {
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                Padding = new Thickness(0),
-                Content = resultsButton
-            };
-
-            var footer = new StackLayout
-            {
-                Orientation = StackOrientation.Horizontal,
-                Padding = new Thickness(10, 0, 10, 10)
-            };
-            footer.Children.Add(resultsFrame);
-            root.Children.Add(footer);
-
-            Content = root;
+            InitializeComponent();
+            BindingContext = ViewModel;
         }
 
-        private static Style GetStyle(string key)
+        protected override void OnAppearing()
         {
-            return (Style)Application.Current.Resources[key];
+            base.OnAppearing();
+            ViewModel.OnAppearing();
+        }
+
+        private DataTemplate CreatePriceRangeItemTemplate(FlexLayout priceLayout)
+        {
+            return new DataTemplate(() =>
+            {
+                var container = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    Padding = new Thickness(0, 5, 5, 0)
+                };
+
+                var frame = new Frame { Style = FindStyle("selectedFilterFrame") };
+
+                var content = new StackLayout { Orientation = StackOrientation.Horizontal };
+
+                var label = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    Style = FindStyle("selectedFilter")
+                };
+                label.SetBinding(Label.TextProperty, "Text");
+                content.Children.Add(label);
+
+                var removeButton = new ImageButton
+                {
+                    Margin = new Thickness(10, 0, 0, 0),
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    Source = "clear_filter"
+                };
+                removeButton.SetBinding(ImageButton.CommandProperty,
+                    new Binding("BindingContext.RemoveFromSelectedFilterCommand", source: priceLayout));
+                content.Children.Add(removeButton);
+
+                frame.Content = content;
+                container.Children.Add(frame);
+                return container;
+            });
+        }
+
+        private DataTemplate CreateBedroomLayoutTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var bedroomLayout = new FlexLayout
+                {
+                    StyleId = "BedroomLayout",
+                    Direction = FlexDirection.Row,
+                    AlignItems = FlexAlignItems.Start,
+                    AlignContent = FlexAlignContent.Start,
+                    JustifyContent = FlexJustify.Start,
+                    Wrap = FlexWrap.Wrap
+                };
+                bedroomLayout.SetBinding(BindableLayout.ItemsSourceProperty, "SelectedBedroom");
+                BindableLayout.SetItemTemplate(bedroomLayout, CreateBedroomItemTemplate(bedroomLayout));
+                return bedroomLayout;
+            });
+        }
+
+        private Style FindStyle(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return value as Style;
+            }
+
+            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+
+            return null;
         }
     }
 }

@@ -4,11 +4,9 @@ using CyreDor.Services.GoogleAnalytics;
 using CyreDor.ViewModels.Listing;
 using CyreDor.Views.Base;
 using CyreDor.Views.Listing.Partials;
-using Xamarin.Forms.Xaml;
 
 namespace CyreDor.Views.Listing
 {
-	[XamlFilePath("Views/Listing/ListingDetailPage.xaml")]
 	public partial class ListingDetailPage : PageBase<ListingDetailViewModel>
 	{
 		private double _width;

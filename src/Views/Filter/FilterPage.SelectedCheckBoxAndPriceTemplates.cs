@@ -3,12 +3,10 @@ using System.ComponentModel;
 using CyreDor.ViewModels.Filter;
 using CyreDor.Views.Base;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace CyreDor.Views.Filter
 {
     [DesignTimeVisible(false)]
-    [XamlFilePath("Views/Filter/FilterPage.xaml")]
     public partial class FilterPage : PageBase<FilterViewModel>
     {
         private DataTemplate CreateSelectedCheckBoxListTemplate()
