@@ -2,6 +2,6 @@ namespace CyreDor.Core
 {
     public interface IUriParameters
     {
-        bool SkipGeoLocationBoudaryProperties { get; }
+        bool SkipGeoLocationBoundaryProperties { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace CyreDor.Extensions
             return type.GetProperties().Where(x => !x.IsDefined(typeof(NotAnApiParameterAttribute)));
         }
 
-        public static IEnumerable<PropertyInfo> IgnoreGetLocationBoundaryProperties(this IEnumerable<PropertyInfo> properties)
+        public static IEnumerable<PropertyInfo> IgnoreGeoLocationBoundaryProperties(this IEnumerable<PropertyInfo> properties)
         {
             return properties.Where(x => !x.IsDefined(typeof(GeoLocationBoundaryAttribute)));
         }

@@ -132,7 +132,7 @@ namespace CyreDor.Models.Api
     public class ListingProperty
     {
 	    [JsonProperty("Municipal Assessment")]
-	    public string MunicipalAccessment { get; set; }
+	    public string MunicipalAssessment { get; set; }
 
 	    [JsonProperty("Building dimensions")]
 	    public string BuildingDimension { get; set; }

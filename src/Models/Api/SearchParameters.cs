@@ -14,7 +14,7 @@ namespace CyreDor.Models.Api
         public string province { get; set; }
 
         [NotAnApiParameter]
-        public bool SkipGeoLocationBoudaryProperties { get; set; }
+        public bool SkipGeoLocationBoundaryProperties { get; set; }
     }
 
     public class SearchParameters : IUriParameters
@@ -85,7 +85,7 @@ namespace CyreDor.Models.Api
         public string next_url { get; set; }
 
         [NotAnApiParameter]
-        public bool SkipGeoLocationBoudaryProperties { get; set; }
+        public bool SkipGeoLocationBoundaryProperties { get; set; }
 
         public IList<ListingType> GetListingTypes()
         {

@@ -4,9 +4,9 @@ namespace CyreDor.Models.Extensions
 {
     public static class ObjectExtension
     {
-        public static object GetPropertyValue(this object T, string propertyName)
+        public static object GetPropertyValue(this object source, string propertyName)
         {
-            return T.GetType().GetProperties().Single(pi => pi.Name.ToLowerInvariant() == propertyName).GetValue(T, null);
+            return source.GetType().GetProperties().Single(pi => pi.Name.ToLowerInvariant() == propertyName).GetValue(source, null);
         }
     }
 }

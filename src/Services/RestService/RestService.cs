@@ -76,8 +76,8 @@ namespace CyreDor.Services.RestService
 
             if (!skipBaseUrlAndParam && parameters != null)
             {
-                var properties = parameters.SkipGeoLocationBoudaryProperties
-                    ? parameters.GetType().GetFilteredProperties().IgnoreGetLocationBoundaryProperties()
+                var properties = parameters.SkipGeoLocationBoundaryProperties
+                    ? parameters.GetType().GetFilteredProperties().IgnoreGeoLocationBoundaryProperties()
                     : parameters.GetType().GetFilteredProperties().IgnorePositionProperty();
                 url = string.Format(url + (hasQueryCollection ? "&" : "?") + "{0}",
                     string.Join("&", properties.Where(x => x.GetValue(parameters, null) != null).Select(x =>

@@ -128,7 +128,7 @@ namespace CyreDor.ViewModels.Listing
             IsVisible = false;
 
             Session.Instance.SearchParameters.next_url = null;
-            Session.Instance.SearchParameters.SkipGeoLocationBoudaryProperties = true;
+            Session.Instance.SearchParameters.SkipGeoLocationBoundaryProperties = true;
 
             ListingListModel model = await _listingService.GetListingsAs<ListingListModel>(null);
             // The answer to an older load is dropped.

@@ -366,7 +366,7 @@ namespace CyreDor.ViewModels.Map
                 return;
 
             this.ActivityIndicatorVisible = true;
-            Session.Instance.SearchParameters.SkipGeoLocationBoudaryProperties = false;
+            Session.Instance.SearchParameters.SkipGeoLocationBoundaryProperties = false;
 
             List<BaseMapMarker> baseMapMarkers = await this._fastMapService.GetItems();
 
