@@ -34,8 +34,8 @@ namespace CyreDor.Services.Listing
                 max_longitude = boundary.TopRight.X
             };
 
-            ListingsResponse threshold = await _RestService.GetApiModel<ListingsResponse>(BASE_PATH, parameters);
-            foreach (var data in threshold.Data)
+            ListingsResponse response = await _RestService.GetApiModel<ListingsResponse>(BASE_PATH, parameters);
+            foreach (var data in response.Data)
             {
                 markers.Add(new ResidentialMarker()
                 {

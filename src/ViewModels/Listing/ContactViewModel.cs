@@ -54,8 +54,8 @@ namespace CyreDor.ViewModels.Listing
 
         public async Task SendEmail()
         {
-            var ccEmails = new List<string>();
-            ccEmails.Add("seller@mail.example");
+            var recipients = new List<string>();
+            recipients.Add("seller@mail.example");
 
             var subject = this.Listing.Title;
             var body = "";
@@ -66,7 +66,7 @@ namespace CyreDor.ViewModels.Listing
                 {
                     Subject = subject,
                     Body = body,
-                    To = ccEmails,
+                    To = recipients,
                 };
                 await Email.ComposeAsync(message);
             }

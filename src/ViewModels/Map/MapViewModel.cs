@@ -385,12 +385,12 @@ namespace CyreDor.ViewModels.Map
             var mapMarkersToAdd = new List<BaseMapMarker>();
             var mapMarkersToRemove = new List<MapMarker>();
 
-            var map = ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers;
+            var markers = ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers;
 
             //Verify if any listings are already displayed on the map. If so, remove the duplicates in "data"
             if (((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.Count > 0)
             {
-                foreach (var marker in map)
+                foreach (var marker in markers)
                 {
                     if (!baseMapMarkers.Select(x => x.ListingId).Contains(marker.Label))
                     {
@@ -400,7 +400,7 @@ namespace CyreDor.ViewModels.Map
 
                 foreach (var baseMapMarker in baseMapMarkers)
                 {
-                    if (!map.Select(x => x.Label).Contains(baseMapMarker.ListingId))
+                    if (!markers.Select(x => x.Label).Contains(baseMapMarker.ListingId))
                     {
                         mapMarkersToAdd.Add(baseMapMarker);
                     }

@@ -53,7 +53,7 @@ namespace CyreDor.Views.Listing
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 ItemTemplate = LoadCarouselItemTemplate()
             };
-            Carousel.PositionChanged += Carousel_OnPositionSelected;
+            Carousel.PositionChanged += Carousel_OnPositionChanged;
             Carousel.SetBinding(VisualElement.HeightRequestProperty, "ImageHeight");
             Carousel.SetBinding(ItemsView.ItemsSourceProperty, "CarouselItems");
 

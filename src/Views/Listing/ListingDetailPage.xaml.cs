@@ -99,23 +99,23 @@ namespace CyreDor.Views.Listing
 
 			if (_currentSelectedStackLayoutId != id)
 			{
-				foreach (Xamarin.Forms.Grid child in SegmentedControlContainer.Children)
+				foreach (Xamarin.Forms.Grid segment in SegmentedControlContainer.Children)
 				{
-					var bx = child.Children[0];
+					var box = segment.Children[0];
 					
-					bx.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["boxViewButton"];
+					box.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["boxViewButton"];
 					
-					var stack = child.Children[1] as Xamarin.Forms.Grid;
-					foreach (var childStack in stack.Children)
+					var buttonGrid = segment.Children[1] as Xamarin.Forms.Grid;
+					foreach (var buttonGridChild in buttonGrid.Children)
 					{
-						if (!(childStack is Xamarin.Forms.StackLayout sl))
+						if (!(buttonGridChild is Xamarin.Forms.StackLayout button))
 						{
 							return;
 						}
 
-						sl.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialContainerButton"];
-                        sl.Children[0].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialLabelButton"];
-                        sl.Children[1].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialFrameButton"];
+						button.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialContainerButton"];
+                        button.Children[0].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialLabelButton"];
+                        button.Children[1].Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["partialFrameButton"];
 					}
 				}
 
@@ -134,7 +134,7 @@ namespace CyreDor.Views.Listing
 			}
 		}
 
-		private void Carousel_OnPositionSelected(object sender, Xamarin.Forms.PositionChangedEventArgs e)
+		private void Carousel_OnPositionChanged(object sender, Xamarin.Forms.PositionChangedEventArgs e)
 		{
 			ViewModel.CarouselPositionChangedCommand.Execute(e);
 		}

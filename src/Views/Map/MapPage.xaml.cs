@@ -16,12 +16,12 @@ namespace CyreDor.Views.Map
         {
             InitializeComponent();
           
-            var rl = new RelativeLayout();
-            Content = rl;
+            var layout = new RelativeLayout();
+            Content = layout;
 
-            ViewModel.Layout = rl;
+            ViewModel.Layout = layout;
             var map = ViewModel.TorneRiaMap;
-            rl.Children.Add(map, Constraint.RelativeToParent(parent => parent.X),
+            layout.Children.Add(map, Constraint.RelativeToParent(parent => parent.X),
                               Constraint.RelativeToParent(parent => parent.Y),
                               Constraint.RelativeToParent(parent => parent.Width),
                               Constraint.RelativeToParent(parent => parent.Height));
@@ -31,7 +31,7 @@ namespace CyreDor.Views.Map
                 Color = new Color(249, 249, 249),
                 Opacity = 0.9
             };
-            rl.Children.Add(whiteBox,
+            layout.Children.Add(whiteBox,
                 Constraint.RelativeToView(map, (parent, view) => view.X),
                 Constraint.RelativeToView(map, (parent, view) => view.Y),
                 Constraint.RelativeToView(map, (parent, view) => view.Width),
@@ -92,14 +92,14 @@ namespace CyreDor.Views.Map
             });
             horizontalLayout.Children.Add(toggleListLayout);
 
-            rl.Children.Add(horizontalLayout,
+            layout.Children.Add(horizontalLayout,
                             Constraint.RelativeToView(whiteBox, (parent, view) => view.X),
                             Constraint.RelativeToView(whiteBox, (parent, view) => view.Y - 10),
                             Constraint.RelativeToView(whiteBox, (parent, view) => view.Width),
                             Constraint.RelativeToView(whiteBox, (parent, view) => view.Height));
 
             var searchBar = new Controls.SearchBar();
-            rl.Children.Add(searchBar,
+            layout.Children.Add(searchBar,
                             Constraint.RelativeToView(map, (parent, view) => view.X),
                             Constraint.RelativeToView(map, (parent, view) => whiteBox.Height - 30),
                             Constraint.RelativeToView(map, (parent, view) => view.Width),
@@ -130,7 +130,7 @@ namespace CyreDor.Views.Map
                     }
                 }
             };
-            rl.Children.Add(verticalButtonLayout,
+            layout.Children.Add(verticalButtonLayout,
                             Constraint.RelativeToParent(parent => parent.X),
                             Constraint.RelativeToParent(parent => parent.Y),
                             Constraint.RelativeToParent(parent => parent.Width - 15),
@@ -161,7 +161,7 @@ namespace CyreDor.Views.Map
             container.SetBinding(IsVisibleProperty, "TooManyMarkers");
             container.Children[0].SetBinding(IsVisibleProperty, "TooManyMarkers");
 
-            rl.Children.Add(container,
+            layout.Children.Add(container,
                             Constraint.RelativeToView(map, (parent, view) => view.X),
                             Constraint.RelativeToView(map, (parent, view) => whiteBox.Height + 90),
                             Constraint.RelativeToView(map, (parent, view) => view.Width),
@@ -178,19 +178,19 @@ namespace CyreDor.Views.Map
             loadingFrameActivityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "ActivityIndicatorVisible");
             loadingFrame.Content = loadingFrameActivityIndicator;
 
-            Func<RelativeLayout, double> getSwitchWidth = (parent) =>
+            Func<RelativeLayout, double> getIndicatorWidth = (parent) =>
             {
                 var result = loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Width;
                 return result;
             };
-            Func<RelativeLayout, double> getSwitchHeight = (parent) =>
+            Func<RelativeLayout, double> getIndicatorHeight = (parent) =>
             {
                 var result = loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Height;
                 return result;
             };
-            rl.Children.Add(loadingFrame,
-                Constraint.RelativeToParent((parent) => parent.Width / 2 - getSwitchWidth(parent) / 2),
-                Constraint.RelativeToParent((parent) => parent.Height / 2 - getSwitchHeight(parent) / 2));
+            layout.Children.Add(loadingFrame,
+                Constraint.RelativeToParent((parent) => parent.Width / 2 - getIndicatorWidth(parent) / 2),
+                Constraint.RelativeToParent((parent) => parent.Height / 2 - getIndicatorHeight(parent) / 2));
 
             BindingContext = ViewModel;
         }

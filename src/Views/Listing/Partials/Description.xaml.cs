@@ -44,16 +44,16 @@ namespace CyreDor.Views.Listing.Partials
 
             // GroupBy orders storeys by where each first appears, and keeps rooms in source order
             // within a storey.
-            foreach (var item in Viewmodel.Listing.RoomDetails.GroupBy(x => x.Storey))
+            foreach (var storey in Viewmodel.Listing.RoomDetails.GroupBy(x => x.Storey))
             {
                 var storeyStack = new StackLayout { Padding = new Thickness(0, 10, 0, 10) };
                 var separator = new BoxView { Style = (Style)Xamarin.Forms.Application.Current.Resources["separator"] };
-                var title = new Label() { Style = (Style)Xamarin.Forms.Application.Current.Resources["H2.5"], Text = item.Key };
+                var title = new Label() { Style = (Style)Xamarin.Forms.Application.Current.Resources["H2.5"], Text = storey.Key };
                 
                 storeyStack.Children.Add(title);
                 storeyStack.Children.Add(separator);
 
-                foreach (var room in item)
+                foreach (var room in storey)
                 {
                     var stack = new StackLayout { Padding = new Thickness(0, 10, 0, 10) };
                     var roomName = new Label() { Style = (Style)Xamarin.Forms.Application.Current.Resources["H3"], Text = room.Room };
@@ -101,8 +101,8 @@ namespace CyreDor.Views.Listing.Partials
 
                     foreach (var description in feature.Value)
                     {
-                        var list = new Label() { Style = (Style)Xamarin.Forms.Application.Current.Resources["H3"], Text = description };
-                        stack.Children.Add(list);
+                        var featureLabel = new Label() { Style = (Style)Xamarin.Forms.Application.Current.Resources["H3"], Text = description };
+                        stack.Children.Add(featureLabel);
                     }
 
                     DetailedFeatures.Children.Add(stack);
