@@ -37,13 +37,12 @@ namespace CyreDor
 
         protected override async void OnStart()
         {
-           var task = Task.Run(async () => await OnStartTask());
-           await task;
+            await Task.Run(async () => await OnStartTask());
         }
 
         public async Task OnStartTask()
         {
-            if(Device.RuntimePlatform == "iOS")
+            if(Device.RuntimePlatform == Device.iOS)
             {
                 Session.Instance.StarredTabFirstClickDone = true;
             }

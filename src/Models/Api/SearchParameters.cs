@@ -1,4 +1,5 @@
 using CyreDor.Core;
+using CyreDor.Enums;
 using CyreDor.Extensions;
 using CyreDor.Models.Enums;
 using System;
@@ -19,7 +20,7 @@ namespace CyreDor.Models.Api
 
     public class SearchParameters : IUriParameters
     {
-        public int province { get; set; } = 1;
+        public int province { get; set; } = (int)Province.Qc;
 
         public int parent { get; set; } = 1;
 
@@ -92,7 +93,7 @@ namespace CyreDor.Models.Api
             var collectionListingType = new List<ListingType>();
 
             if (this.type != null)
-                collectionListingType = this.type.ToList<string>().ConvertAll<ListingType>(x => (ListingType)Enum.Parse(typeof(ListingType), x));
+                collectionListingType = this.type.ToList().ConvertAll(x => (ListingType)Enum.Parse(typeof(ListingType), x));
 
             return collectionListingType;
         }
@@ -102,7 +103,6 @@ namespace CyreDor.Models.Api
             return Enum.GetValues(typeof(ListingFeature))
                         .Cast<ListingFeature>()
                         .Where(x => Convert.ToBoolean(GetType().GetProperty(x.ToString())?.GetValue(this, null)))
-                        .Select(x => x)
                         .ToList();
         }
 
@@ -111,7 +111,6 @@ namespace CyreDor.Models.Api
             return Enum.GetValues(typeof(DisplayOnly))
             .Cast<DisplayOnly>()
             .Where(x => Convert.ToBoolean(GetType().GetProperty(x.ToString())?.GetValue(this, null)))
-            .Select(x => x)
             .ToList();
         }
 

@@ -64,11 +64,6 @@ namespace CyreDor.Services.GoogleAnalytics
                     Analytics.TrackEvent("GetCurrentLocation :: Exception : " + ex.Message);
                 }
             }
-
-            if (location == null)
-            {
-                return null;
-            }
             return location;
         }
 

@@ -15,7 +15,7 @@ namespace CyreDor.Services.StarredListing
 
         public List<string> Get()
         {
-            return (Xamarin.Forms.Application.Current.Properties[Constants.StarredListingKey] as string).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(x => x).ToList();
+            return (Xamarin.Forms.Application.Current.Properties[Constants.StarredListingKey] as string).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
         }
 
         public async Task Set(List<string> listingIds)

@@ -17,7 +17,7 @@ namespace CyreDor.SfMaps.Map
 
         public TorneRiaMap()
         {
-            ZoomLevel = (double)INITIAL_ZOOM;
+            ZoomLevel = INITIAL_ZOOM;
             CreateTorneriaOSMMapLayer();
 
             Layers.Add(TorneriaOSMMapLayer);
@@ -30,9 +30,7 @@ namespace CyreDor.SfMaps.Map
 
         private void RequestTileUriEvent(object sender, TileUriArgs tileUriArg)
         {
-            var url = String.Format(Constants.TorneRiaTileUrl, tileUriArg.ZoomLevel, tileUriArg.X, tileUriArg.Y);
-
-            tileUriArg.Uri = url;
+            tileUriArg.Uri = String.Format(Constants.TorneRiaTileUrl, tileUriArg.ZoomLevel, tileUriArg.X, tileUriArg.Y);
         }
 
         private void CreateTorneriaOSMMapLayer()
@@ -54,13 +52,13 @@ namespace CyreDor.SfMaps.Map
                 }
             };
 
-            TorneriaOSMMapLayer.RequestTileUri += new EventHandler<TileUriArgs>(RequestTileUriEvent);
+            TorneriaOSMMapLayer.RequestTileUri += RequestTileUriEvent;
         }
 
         public void SetZoom(int zoomLevel)
         {
-            ZoomLevel = (double)INITIAL_ZOOM;
-            ZoomLevel = (double)zoomLevel;
+            ZoomLevel = INITIAL_ZOOM;
+            ZoomLevel = zoomLevel;
 
         }
     }

@@ -9,7 +9,7 @@ namespace CyreDor.SfMaps.Markers
     {
         public static DataTemplate PinTemplate = new DataTemplate(() =>
         {
-            var image = new Image
+            return new Image
             {
                 Source = ImageSource.FromResource("CyreDor.EmbeddedImages.marker-cluster.png", typeof(ClusterMarker)),
                 Scale = 1,
@@ -19,8 +19,6 @@ namespace CyreDor.SfMaps.Markers
                 HeightRequest = 40,
                 WidthRequest = 30
             };
-
-            return image;
         });
 
         public ClusterMarker() : base()

@@ -7,7 +7,7 @@ namespace CyreDor.SfMaps.Markers
     {
         public static DataTemplate PinTemplate = new DataTemplate(() =>
         {
-            var image = new Image
+            return new Image
             {
                 Source = "map_pin",
                 Aspect = Aspect.AspectFit,
@@ -15,8 +15,6 @@ namespace CyreDor.SfMaps.Markers
                 VerticalOptions = LayoutOptions.Center,
                 InputTransparent = true
             };
-
-            return image;
         });
 
         public CurrentPositionMarker() : base()

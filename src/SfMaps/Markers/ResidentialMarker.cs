@@ -7,15 +7,13 @@ namespace CyreDor.SfMaps.Markers
     {
         public static DataTemplate PinTemplate = new DataTemplate(() =>
         {
-            var image = new Image
+            return new Image
             {
                 Source = "map_residentiel.png",
                 Aspect = Aspect.AspectFit,
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center
             };
-
-            return image;
         });
 
         public ResidentialMarker() : base()

@@ -1,5 +1,6 @@
 using CyreDor.Core;
 using CyreDor.Helpers;
+using CyreDor.Models.Enums;
 using CyreDor.Services.GoogleAnalytics;
 using CyreDor.Services.Messaging;
 using CyreDor.Services.Navigation;
@@ -141,7 +142,7 @@ namespace CyreDor.ViewModels.Filter
                                + DisplayOnlyViewModel.SelectedCheckBoxList.Count;
 
             // Check if the bedroom number is not None
-            if (Session.Instance.SearchParameters.SelectedBedroom != 0)
+            if (Session.Instance.SearchParameters.SelectedBedroom != Bedroom.NoMinimum)
             {
                 numberOfFilter += 1;
             }

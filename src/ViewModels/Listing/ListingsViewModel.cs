@@ -143,7 +143,6 @@ namespace CyreDor.ViewModels.Listing
 
             Session.Instance.SearchParameters.next_url = model.Links.Next;
 
-            int listingPhotoCount = 0;
             foreach (ListingListItemModel item in model.Listings.Where(x => x.Photos != null && x.Photos.Any()))
             {
                 Photo photo = item.Photos.SingleOrDefault(x => x.IsPrimary)
@@ -153,7 +152,6 @@ namespace CyreDor.ViewModels.Listing
                                                                    model.PhotoBaseUrls,
                                                                    item.Source,
                                                                    PhotoFormat.Format1024);
-                listingPhotoCount++;
             }
 
             AddAds(model.Listings);

@@ -156,7 +156,7 @@ namespace CyreDor.ViewModels.Map
                     return;
                 }
 
-                ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.AddRange(this.RegionMarkers);
+                TorneRiaMap.TorneriaOSMMapLayer.Markers.AddRange(this.RegionMarkers);
 
                 Session.Instance.UserLocation = await this._geolocationService.GetUserLocation();
 
@@ -232,8 +232,8 @@ namespace CyreDor.ViewModels.Map
 
                 if (e.CurrentLevel <= REGION_ZOOM_LEVEL)
                 {
-                    ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.Clear();
-                    ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.AddRange(this.RegionMarkers);
+                    TorneRiaMap.TorneriaOSMMapLayer.Markers.Clear();
+                    TorneRiaMap.TorneriaOSMMapLayer.Markers.AddRange(this.RegionMarkers);
                 }
             }
         }
@@ -372,7 +372,7 @@ namespace CyreDor.ViewModels.Map
 
             if(baseMapMarkers.Count > 120)
             {
-                ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.Clear();
+                TorneRiaMap.TorneriaOSMMapLayer.Markers.Clear();
                 TooManyMarkers = true;
                 ActivityIndicatorVisible = false;
                 return;
@@ -385,10 +385,10 @@ namespace CyreDor.ViewModels.Map
             var mapMarkersToAdd = new List<BaseMapMarker>();
             var mapMarkersToRemove = new List<MapMarker>();
 
-            var markers = ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers;
+            var markers = TorneRiaMap.TorneriaOSMMapLayer.Markers;
 
             //Verify if any listings are already displayed on the map. If so, remove the duplicates in "data"
-            if (((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.Count > 0)
+            if (TorneRiaMap.TorneriaOSMMapLayer.Markers.Count > 0)
             {
                 foreach (var marker in markers)
                 {
@@ -406,12 +406,12 @@ namespace CyreDor.ViewModels.Map
                     }
                 }
 
-                ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.RemoveMany(mapMarkersToRemove);
-                ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.AddRange(mapMarkersToAdd);
+                TorneRiaMap.TorneriaOSMMapLayer.Markers.RemoveMany(mapMarkersToRemove);
+                TorneRiaMap.TorneriaOSMMapLayer.Markers.AddRange(mapMarkersToAdd);
             }
             else
             {
-                ((MapLayer)TorneRiaMap.TorneriaOSMMapLayer).Markers.AddRange(baseMapMarkers);
+                TorneRiaMap.TorneriaOSMMapLayer.Markers.AddRange(baseMapMarkers);
             }
 
 

@@ -127,7 +127,7 @@ namespace CyreDor.Views.Listing
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = new Color(0, 0, 0, 0.7333333492279053),
+                BackgroundColor = Color.FromHex("#BB000000"),
                 Children =
                 {
                     new Image
@@ -206,7 +206,7 @@ namespace CyreDor.Views.Listing
                     {
                         CornerRadius = 4,
                         HasShadow = false,
-                        BackgroundColor = new Color(0.3450980484485626, 0.7490196228027344, 0.14901961386203766, 1),
+                        BackgroundColor = Color.FromHex("#58BF26"),
                         Padding = new Thickness(7),
                         Content = new StackLayout
                         {
@@ -229,7 +229,7 @@ namespace CyreDor.Views.Listing
                     {
                         CornerRadius = 4,
                         HasShadow = false,
-                        BackgroundColor = new Color(0, 0.7764706015586853, 1, 1),
+                        BackgroundColor = Color.FromHex("#00C6FF"),
                         Padding = new Thickness(7),
                         Content = new StackLayout
                         {
@@ -426,7 +426,7 @@ namespace CyreDor.Views.Listing
             var segmentedControlBar = new StackLayout
             {
                 Padding = new Thickness(0, 20, 0, 0),
-                BackgroundColor = new Color(0.9647058844566345, 0.9647058844566345, 0.9647058844566345, 1),
+                BackgroundColor = Color.FromHex("#F6F6F6"),
                 Children = { segmentedControlGrid }
             };
 

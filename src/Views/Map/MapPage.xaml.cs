@@ -178,16 +178,8 @@ namespace CyreDor.Views.Map
             loadingFrameActivityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "ActivityIndicatorVisible");
             loadingFrame.Content = loadingFrameActivityIndicator;
 
-            Func<RelativeLayout, double> getIndicatorWidth = (parent) =>
-            {
-                var result = loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Width;
-                return result;
-            };
-            Func<RelativeLayout, double> getIndicatorHeight = (parent) =>
-            {
-                var result = loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Height;
-                return result;
-            };
+            Func<RelativeLayout, double> getIndicatorWidth = (parent) => loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Width;
+            Func<RelativeLayout, double> getIndicatorHeight = (parent) => loadingFrameActivityIndicator.Measure(parent.Width, parent.Height).Request.Height;
             layout.Children.Add(loadingFrame,
                 Constraint.RelativeToParent((parent) => parent.Width / 2 - getIndicatorWidth(parent) / 2),
                 Constraint.RelativeToParent((parent) => parent.Height / 2 - getIndicatorHeight(parent) / 2));
